@@ -29,11 +29,17 @@ namespace DynamoSimulation.RSA.RSAResults
             return GetExtremes(name, objects, loadCasesIds, true);
         }
 
+        /// <summary>
+        /// The smallest of the minimums over the objects and load cases.
+        /// </summary>
         internal static double GetMinValue(ResultCalculationType type, string name, List<object> objects, List<int> loadCasesIds)
         {
             return GetMinValues(type, name, objects, loadCasesIds).Min(item => item.Value);
         }
 
+        /// <summary>
+        /// The largest of the maximums over the objects and load cases.
+        /// </summary>
         internal static double GetMaxValue(ResultCalculationType type, string name, List<object> objects, List<int> loadCasesIds)
         {
             return GetMaxValues(type, name, objects, loadCasesIds).Max(item => item.Value);
