@@ -1,6 +1,5 @@
 using Autodesk.DesignScript.Geometry;
 using DynamoServices;
-using DynamoSimulation.RSA;
 using RSAHost;
 using System;
 using Xunit;
