@@ -129,7 +129,6 @@ namespace DynamoSimulation.RSA.Tests
             var call = new TraceData();
             var member = Call(call, () => AnalyticalMember.ByPoints(P(0, 0, 9), P(5, 0, 9)));
             Call(() => AnalyticalMember.ByPoints(P(0, 0, 9), P(5, 0, 9)));
-            Call(() => AnalyticalMember.ByPoints(P(5, 0, 9), P(9, 0, 9)));
             AnalyticalMember.SetSectionByName(new List<AnalyticalMember>() { member }, "IPE 200");
             AnalyticalMember.SetGammaAngle(new List<AnalyticalMember>() { member }, 45);
 
@@ -140,6 +139,7 @@ namespace DynamoSimulation.RSA.Tests
             Assert.True(Rsa.Bars.ContainsKey(member.Id));
             Assert.Equal("IPE 200", Rsa.Bars[rerun.Id].Labels[3]);
             Assert.Equal(45, Rsa.Bars[rerun.Id].Gamma);
+            AssertBarInRsa(member, 0, 0, 9, 5, 0, 9);
             AssertBarInRsa(rerun, 0, 0, 9, 5, 2, 9);
         }
 

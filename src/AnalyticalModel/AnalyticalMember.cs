@@ -222,20 +222,20 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                             //Check if the line start point has no change in the coordinates
                             if (!AnalyticalNode.EqualsPosition(l.StartPoint, b.StartNode))
                             {
-                                //If there is change, the reference of the old start node is released.
-                                start.NumberOfRef--;
+                                //If there is change and no other use holds the member, the reference of the old start node is released.
+                                if (b.NumberOfRef < 2) start.NumberOfRef--;
                                 //and assign start node to the possible newNode compared to the line
                                 start = AnalyticalNode.GetNodeByPoint(l.StartPoint, start);
-                                //Considering the new node, I increase the ref.
-                                start.NumberOfRef++;
+                                //Considering the new node, I increase the ref. A member used elsewhere stays, and the new bar counts its own nodes.
+                                if (b.NumberOfRef < 2) start.NumberOfRef++;
                             }
 
                             // Same handling as the start node, applied to the end point.
                             if (!AnalyticalNode.EqualsPosition(l.EndPoint, b.EndNode))
                             {
-                                end.NumberOfRef--;
+                                if (b.NumberOfRef < 2) end.NumberOfRef--;
                                 end = AnalyticalNode.GetNodeByPoint(l.EndPoint, end);
-                                end.NumberOfRef++;
+                                if (b.NumberOfRef < 2) end.NumberOfRef++;
                             }
                             //Remember to decrease the reference of the bar that's being tested
                             b.NumberOfRef--;
