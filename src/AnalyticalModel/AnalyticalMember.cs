@@ -28,11 +28,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
         /// </summary>
         internal static int NextFreeID
         {
-            get
-            {
-                string DEBUG_STR = SimPluginCore.CurrentInstance.ToString();
-                return _nextFreeID;
-            }
+            get { return _nextFreeID; }
             set { _nextFreeID = value; }
         }
 
@@ -134,7 +130,6 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                 // The old node Ids go to the sync queue so the engine can update connectivity.
                 if (source.NumberOfRef < 1)
                 {
-                    AnalyticalMember modifiedBar = source;
                     //Track old connectivity
                     int oldIStartID = source.IStartNode.Id;
                     int oldIEndID = source.IEndNode.Id;
@@ -142,7 +137,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                     source.IStartNode = start;
                     source.IEndNode = end;
                     SimPluginCore.CurrentInstance.SyncStructureUtils.ModifyObjectAddToSyncQueue(source, oldIStartID, oldIEndID);
-                    return modifiedBar;
+                    return source;
                 }
                 else
                 {
@@ -159,7 +154,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
 
         internal static List<AnalyticalMember> CreateAnalyticalObjectsFromCurveAndSync(List<Line> lines)
         {
-            List<AnalyticalMember> returnedBars = new List<AnalyticalMember>(); ;
+            List<AnalyticalMember> returnedBars = new List<AnalyticalMember>();
 
             foreach (Line item in lines)
             {
@@ -205,7 +200,6 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                     // the traced list.
                     int idx = 0;
                     int masterCount = _bars.Count;
-                    List<AnalyticalNode> tracedNodesList = new List<AnalyticalNode>();
                     List<AnalyticalMember> newbars = new List<AnalyticalMember>();
 
                     foreach (Line l in lines)
@@ -254,10 +248,6 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                             b.NumberOfRef++;
                         }
 
-                        //Mark here all the nodes that were used to compare with the other traced nodes
-                        tracedNodesList.Add(b.IStartNode as AnalyticalNode);
-                        tracedNodesList.Add(b.IEndNode as AnalyticalNode);
-
                         newbars.Add(b);
                         idx++;
                     }
@@ -265,8 +255,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                     //Free the unused bars
                     for (int t = idx; t < _bars.Count; t++)
                     {
-                        AnalyticalMember node = _bars[t];
-                        node.NumberOfRef--;
+                        _bars[t].NumberOfRef--;
                     }
                     //Clear the list and copy the correct bars
                     _bars.Clear();
@@ -296,8 +285,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
             var start = Autodesk.DesignScript.Geometry.Point.ByCoordinates(startNode.X, startNode.Y, startNode.Z);
             var end = Autodesk.DesignScript.Geometry.Point.ByCoordinates(endNode.X, endNode.Y, endNode.Z);
             lines.Add(Line.ByStartPointEndPoint(start, end));
-            var returnbar = CreateByLines(lines);
-            return returnbar[0];
+            return CreateByLines(lines)[0];
         }
 
         /// <summary>
@@ -315,8 +303,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
             if (startPoint.X == endPoint.X && startPoint.Y == endPoint.Y && startPoint.Z == endPoint.Z) throw new ArgumentException(Properties.Resources.Error0004);
             List<Line> lines = new List<Line>();
             lines.Add(Line.ByStartPointEndPoint(startPoint, endPoint));
-            var returnbar = CreateByLines(lines);
-            return returnbar[0];
+            return CreateByLines(lines)[0];
         }
 
         /// <summary>
@@ -333,8 +320,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
             if (line.Length == 0) throw new ArgumentException(Properties.Resources.Error0006); //Kicking off an exception due to an generated line with no length.
             List<Line> lines = new List<Line>();
             lines.Add(line);
-            var returnbar = CreateByLines(lines);
-            return returnbar[0];
+            return CreateByLines(lines)[0];
         }
 
         /// <summary>
@@ -358,7 +344,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
             // Members that are not IAnalyticalBar are dropped. The same instances are returned
             // after SetGammas runs.
             List<IAnalyticalBar> iMembers = analyticalMembers.OfType<IAnalyticalBar>().ToList();
-            var result = AnalyticalAttributes.SetGammas(iMembers, number);
+            AnalyticalAttributes.SetGammas(iMembers, number);
             return iMembers.OfType<AnalyticalMember>().ToList();
         }
 
@@ -373,7 +359,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
             List<IAnalyticalObject> analyticalObjects = analyticalMembers.OfType<IAnalyticalObject>().ToList();
             // Label type code 3 is passed as is. The input instances are returned, filtered to
             // AnalyticalMember.
-            var result = AnalyticalAttributes.SetLabels(analyticalObjects, 3, name);
+            AnalyticalAttributes.SetLabels(analyticalObjects, 3, name);
             return analyticalObjects.OfType<AnalyticalMember>().ToList();
         }
 
@@ -387,7 +373,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
         {
             List<IAnalyticalObject> analyticalObjects = analyticalMembers.OfType<IAnalyticalObject>().ToList();
             // Label type code 8 is passed as is. The same return rule applies as for the section.
-            var result = AnalyticalAttributes.SetLabels(analyticalObjects, 8, name);
+            AnalyticalAttributes.SetLabels(analyticalObjects, 8, name);
             return analyticalObjects.OfType<AnalyticalMember>().ToList();
         }
 
@@ -401,7 +387,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
         {
             List<IAnalyticalObject> analyticalObjects = analyticalMembers.OfType<IAnalyticalObject>().ToList();
             // Label type code 4 is passed as is. The same return rule applies as for the section.
-            var result = AnalyticalAttributes.SetLabels(analyticalObjects, 4, name);
+            AnalyticalAttributes.SetLabels(analyticalObjects, 4, name);
             return analyticalObjects.OfType<AnalyticalMember>().ToList();
         }
 
