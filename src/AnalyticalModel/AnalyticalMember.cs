@@ -178,28 +178,28 @@ namespace DynamoSimulation.RSA.AnalyticalModel
         private static List<AnalyticalMember> CreateByLines(List<Line> lines)
         {
             TraceableId tId = TraceObjectManager.Instance.GetObjectIdFromTrace();
-            List<AnalyticalMember> _bars = null;
+            List<AnalyticalMember> bars = null;
             // No trace Id means a first run, so fresh members are created and registered.
             if (tId == null)
             {
-                _bars = CreateAnalyticalObjectsFromCurveAndSync(lines);
-                TraceObjectManager.Instance.RegisterTraceableObject(_bars);
+                bars = CreateAnalyticalObjectsFromCurveAndSync(lines);
+                TraceObjectManager.Instance.RegisterTraceableObject(bars);
             }
             else
             {
                 //Inside this statement to handle multiple traces using multiple Ids of the same AnalyticalNode
-                _bars = TraceObjectManager.Instance.GetTracedObject(tId) as List<AnalyticalMember>;
-                if (_bars == null)
+                bars = TraceObjectManager.Instance.GetTracedObject(tId) as List<AnalyticalMember>;
+                if (bars == null)
                 {
-                    _bars = CreateAnalyticalObjectsFromCurveAndSync(lines);
-                    TraceObjectManager.Instance.RegisterTraceableObject(tId, _bars);
+                    bars = CreateAnalyticalObjectsFromCurveAndSync(lines);
+                    TraceObjectManager.Instance.RegisterTraceableObject(tId, bars);
                 }
                 else
                 {
                     // On a rerun, each line is matched by index to the bar at the same position in
                     // the traced list.
                     int idx = 0;
-                    int masterCount = _bars.Count;
+                    int masterCount = bars.Count;
                     List<AnalyticalMember> newbars = new List<AnalyticalMember>();
 
                     foreach (Line l in lines)
@@ -209,7 +209,7 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                         if (idx < masterCount)
                         {
                             //For each line I get the respective member in the same position
-                            b = _bars[idx];
+                            b = bars[idx];
                             AnalyticalNode start = b.StartNode;
                             AnalyticalNode end = b.EndNode;
 
@@ -253,17 +253,17 @@ namespace DynamoSimulation.RSA.AnalyticalModel
                     }
 
                     //Free the unused bars
-                    for (int t = idx; t < _bars.Count; t++)
+                    for (int t = idx; t < bars.Count; t++)
                     {
-                        _bars[t].NumberOfRef--;
+                        bars[t].NumberOfRef--;
                     }
                     //Clear the list and copy the correct bars
-                    _bars.Clear();
-                    _bars.AddRange(newbars);
+                    bars.Clear();
+                    bars.AddRange(newbars);
                 }
             }
             //Return the new list of bars, same object type received
-            return _bars;
+            return bars;
         }
 
         #endregion
