@@ -50,8 +50,8 @@ namespace DynamoSimulation.RSA.RSAResults.Member
             string output = Properties.Resources.MemberResultToString;
             // Arguments go in the order ObjectId, CaseId, Value, Position. The resource format
             // string must use placeholders {0} to {3} to match.
-            output = string.Format(output, new object[] { ObjectId, CaseId, Value, Position });
-            return output; 
+            output = string.Format(output, ObjectId, CaseId, Value, Position);
+            return output;
         }
     }
 }

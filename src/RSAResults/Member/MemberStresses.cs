@@ -28,8 +28,8 @@ namespace DynamoSimulation.RSA.RSAResults.Member
             // Members are passed as objects to suit the shared CalculationResults API. Each
             // generic result is copied field by field into a MemberResult, so callers get the
             // concrete type.
-            return (CalculationResults.GetMinValues(ResultCalculationType.Members, name,
-                members.OfType<object>().ToList(), loadCasesIds))
+            return CalculationResults.GetMinValues(ResultCalculationType.Members, name,
+                members.OfType<object>().ToList(), loadCasesIds)
                 .Select(item => new MemberResult()
                 {
                     ObjectId = item.ObjectId,
@@ -49,8 +49,8 @@ namespace DynamoSimulation.RSA.RSAResults.Member
         internal static List<MemberResult> GetMaxValues(string name, List<AnalyticalMember> members, List<int> loadCasesIds)
         {
             // Same mapping as GetMinValues. Keep the two in step when a field is added.
-            return (CalculationResults.GetMaxValues(ResultCalculationType.Members, name,
-                                                    members.OfType<object>().ToList(), loadCasesIds))
+            return CalculationResults.GetMaxValues(ResultCalculationType.Members, name,
+                                                    members.OfType<object>().ToList(), loadCasesIds)
                 .Select(item => new MemberResult()
                 {
                     ObjectId = item.ObjectId,
